@@ -6,38 +6,24 @@ namespace SeldaLor.Utilities
     public static class VisualTreeExtensions
     {
         /// <summary>
-        /// The first panel reached from the window's content through frame, page and user control
-        /// content; null when there is none.
+        /// The first panel inside the window's frame, page and user control content, else null.
         /// </summary>
         public static Panel GetRoot()
         {
             object node = Window.Current?.Content;
-            while (!(node is Panel))
+            while (node is ContentControl || node is UserControl)
             {
-                if (node is ContentControl content)
-                {
-                    node = content.Content;
-                }
-                else if (node is UserControl control)
-                {
-                    node = control.Content;
-                }
-                else
-                {
-                    return null;
-                }
+                node = node is ContentControl content ? content.Content : ((UserControl)node).Content;
             }
-            return (Panel)node;
+            return node as Panel;
         }
 
         /// <summary>
-        /// Adds the child to, or with remove takes it from, a panel container; false for any other
-        /// container.
+        /// Adds the child to a panel container, or removes it; false for any other container.
         /// </summary>
         public static bool AddOrRemoveChild(object container, UIElement child, bool remove)
         {
-            Panel panel = container as Panel;
-            if (panel == null)
+            if (!(container is Panel panel))
             {
                 return false;
             }

@@ -1,5 +1,5 @@
-// Stands in for the UWP runtime, which does not run here: only the members the project calls, plus
-// Application.Start, which reads commands from a text input in place of a user's touches.
+// Stands in for the UWP runtime, which does not run here: only the members the project calls, and
+// Application.Start, which takes commands from a text input in place of a user.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -7,22 +7,13 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Xml.Linq;
-using Windows.ApplicationModel.Activation;
 using Windows.UI.Core;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Navigation;
 
-namespace Windows.ApplicationModel.Activation
-{
-    public class LaunchActivatedEventArgs
-    {
-        public string Arguments { get; set; }
-    }
-}
-
 namespace Windows.Graphics.Display
 {
-    public enum DisplayOrientations { None, Landscape, Portrait }
+    public enum DisplayOrientations { None }
 }
 
 namespace Windows.UI.Core
@@ -36,18 +27,9 @@ namespace Windows.UI.Core
     {
         public event EventHandler<BackRequestedEventArgs> BackRequested;
 
-        public static SystemNavigationManager GetForCurrentView()
-        {
-            return Windows.UI.Xaml.Window.Current.NavigationManager;
-        }
+        public static SystemNavigationManager GetForCurrentView() => Windows.UI.Xaml.Window.Current.Navigation;
 
-        /// <summary>
-        /// Stands in for the system back button.
-        /// </summary>
-        public void RaiseBackRequested(BackRequestedEventArgs args)
-        {
-            this.BackRequested?.Invoke(this, args);
-        }
+        public void RaiseBackRequested(BackRequestedEventArgs args) => this.BackRequested?.Invoke(this, args);
     }
 }
 
@@ -59,20 +41,18 @@ namespace Windows.UI.Xaml
     {
     }
 
+    public class LaunchActivatedEventArgs
+    {
+        public string Arguments { get; set; }
+    }
+
     public class UIElement
     {
         public Visibility Visibility { get; set; }
         internal Dictionary<string, int> Attached { get; } = new Dictionary<string, int>();
+        internal virtual IEnumerable<UIElement> Inner => new UIElement[0];
 
-        /// <summary>
-        /// The elements directly inside this one.
-        /// </summary>
-        internal virtual IEnumerable<UIElement> Inner => Enumerable.Empty<UIElement>();
-
-        internal IEnumerable<UIElement> Tree()
-        {
-            return this.Inner.Where(child => child != null).SelectMany(child => child.Tree()).Prepend(this);
-        }
+        internal IEnumerable<UIElement> Tree() => this.Inner.Where(e => e != null).SelectMany(e => e.Tree()).Prepend(this);
     }
 
     public class FrameworkElement : UIElement
@@ -83,26 +63,22 @@ namespace Windows.UI.Xaml
         public event EventHandler<RoutedEventArgs> Loaded;
         public event EventHandler<RoutedEventArgs> Unloaded;
 
-        public object FindName(string name)
-        {
-            return this.Tree().OfType<FrameworkElement>().FirstOrDefault(element => element.Name == name);
-        }
+        public object FindName(string name) => this.Tree().OfType<FrameworkElement>().FirstOrDefault(e => e.Name == name);
 
-        internal void RaiseLoaded(bool loaded)
-        {
-            (loaded ? this.Loaded : this.Unloaded)?.Invoke(this, new RoutedEventArgs());
-        }
+        internal void RaiseLoaded(bool loaded) => (loaded ? this.Loaded : this.Unloaded)?.Invoke(this, new RoutedEventArgs());
     }
 
     public class Window
     {
-        public static Window Current { get; internal set; }
+        public static Window Current { get; private set; }
         public object Content { get; set; }
-        internal SystemNavigationManager NavigationManager { get; } = new SystemNavigationManager();
+        internal SystemNavigationManager Navigation { get; } = new SystemNavigationManager();
 
         public void Activate()
         {
         }
+
+        internal static void Open() => Current = new Window();
     }
 
     public class Application
@@ -112,68 +88,57 @@ namespace Windows.UI.Xaml
         }
 
         /// <summary>
-        /// Creates the window and the app, launches it with the arguments, then runs each command
-        /// line of the input and prints the window's elements at start and after each command.
+        /// Launches the app with the arguments, then runs each command of the input, printing the
+        /// window's elements at start and after each command.
         /// </summary>
         public static void Start(Func<Application> callback, string[] args, TextReader commands, TextWriter output)
         {
-            Window.Current = new Window();
+            Window.Open();
             callback().OnLaunched(new LaunchActivatedEventArgs { Arguments = string.Join(" ", args) });
             for (string line = ""; line != null; line = commands.ReadLine())
             {
-                string[] words = line.Split(' ', 2);
-                UIElement root = Window.Current.Content as UIElement;
-                IEnumerable<UIElement> elements = root?.Tree() ?? Enumerable.Empty<UIElement>();
-                string text = words.Length > 1 ? words[1] : "";
+                string[] words = (line + " ").Split(' ', 2);
+                Frame frame = (Frame)Window.Current.Content;
+                IEnumerable<UIElement> elements = frame.Tree();
+                BackRequestedEventArgs back = new BackRequestedEventArgs();
                 switch (words[0])
                 {
                     case "click":
-                        elements.OfType<Button>().FirstOrDefault(button => button.Name == text)?.RaiseClick();
+                        (frame.FindName(words[1].Trim()) as Button)?.RaiseClick();
                         break;
                     case "back":
-                        BackRequestedEventArgs back = new BackRequestedEventArgs();
                         SystemNavigationManager.GetForCurrentView().RaiseBackRequested(back);
                         output.WriteLine("back handled: " + back.Handled);
                         break;
                     case "goback":
-                        (root as Frame)?.GoBack();
+                        frame.GoBack();
                         break;
                     case "notify":
-                        elements.OfType<WebView>().FirstOrDefault()?.Notify(text);
+                        elements.OfType<WebView>().FirstOrDefault()?.Notify(words[1].Trim());
                         break;
                 }
-                foreach (UIElement element in elements)
+                foreach (FrameworkElement e in elements)
                 {
-                    FrameworkElement named = element as FrameworkElement;
-                    WebView web = element as WebView;
-                    output.WriteLine("{0} {1} {2} {3} {4}x{5} {6} {7}", element.GetType().Name, named?.Name,
-                        element.Visibility, (element as Control)?.IsEnabled == false ? "disabled" : "enabled",
-                        named?.Width, named?.Height, web?.Source, web?.Length);
+                    output.WriteLine("{0} {1} {2} enabled={3} {4}x{5} {6} {7}", e.GetType().Name, e.Name, e.Visibility,
+                        (e as Control)?.IsEnabled, e.Width, e.Height, (e as WebView)?.Source, (e as WebView)?.Length);
                 }
-                output.WriteLine();
             }
         }
 
-        /// <summary>
-        /// Builds the elements of the XAML file that the address names inside the component.
-        /// </summary>
         public static void LoadComponent(object component, Uri resourceLocator)
         {
-            XElement root = XElement.Load(Path.Combine(AppContext.BaseDirectory, resourceLocator.AbsolutePath.TrimStart('/')));
-            ((UserControl)component).Content = Build(root.Elements().Single());
+            string path = Path.Combine(AppContext.BaseDirectory, resourceLocator.AbsolutePath.TrimStart('/'));
+            ((UserControl)component).Content = Build(XElement.Load(path).Elements().Single());
         }
 
         private static UIElement Build(XElement node)
         {
-            Type type = typeof(Button).Assembly.GetType("Windows.UI.Xaml.Controls." + node.Name.LocalName);
-            FrameworkElement element = (FrameworkElement)Activator.CreateInstance(type);
-            foreach (XAttribute attribute in node.Attributes().Where(attribute => !attribute.IsNamespaceDeclaration))
+            Type type = typeof(Grid).Assembly.GetType("Windows.UI.Xaml.Controls." + node.Name.LocalName);
+            UIElement element = (UIElement)Activator.CreateInstance(type);
+            foreach (XAttribute attribute in node.Attributes())
             {
                 var property = type.GetProperty(attribute.Name.LocalName);
-                if (property != null && property.CanWrite)
-                {
-                    property.SetValue(element, Convert.ChangeType(attribute.Value, property.PropertyType));
-                }
+                property?.SetValue(element, Convert.ChangeType(attribute.Value, property.PropertyType));
             }
             foreach (XElement child in node.Elements())
             {
@@ -209,10 +174,7 @@ namespace Windows.UI.Xaml.Controls
         {
         }
 
-        internal void NavigatedTo(NavigationEventArgs e)
-        {
-            this.OnNavigatedTo(e);
-        }
+        internal void NavigatedTo(NavigationEventArgs e) => this.OnNavigatedTo(e);
     }
 
     public class Frame : ContentControl
@@ -229,17 +191,13 @@ namespace Windows.UI.Xaml.Controls
             return true;
         }
 
-        /// <summary>
-        /// Asks the Navigating listeners first; unless one cancels, the frame leaves its page.
-        /// </summary>
         public void GoBack()
         {
             NavigatingCancelEventArgs args = new NavigatingCancelEventArgs { NavigationMode = NavigationMode.Back };
             this.Navigating?.Invoke(this, args);
             if (!args.Cancel)
             {
-                this.Content = null;
-                this.CurrentSourcePageType = null;
+                this.Content = this.CurrentSourcePageType = null;
             }
         }
     }
@@ -254,9 +212,9 @@ namespace Windows.UI.Xaml.Controls
 
         protected override void RemoveItem(int index)
         {
-            UIElement item = this[index];
+            FrameworkElement item = this[index] as FrameworkElement;
             base.RemoveItem(index);
-            (item as FrameworkElement)?.RaiseLoaded(false);
+            item?.RaiseLoaded(false);
         }
     }
 
@@ -268,32 +226,20 @@ namespace Windows.UI.Xaml.Controls
 
     public class Grid : Panel
     {
-        public static void SetRowSpan(FrameworkElement element, int value)
-        {
-            element.Attached["Grid.RowSpan"] = value;
-        }
+        public static void SetRowSpan(UIElement element, int value) => element.Attached["Grid.RowSpan"] = value;
 
-        public static void SetColumnSpan(FrameworkElement element, int value)
-        {
-            element.Attached["Grid.ColumnSpan"] = value;
-        }
+        public static void SetColumnSpan(UIElement element, int value) => element.Attached["Grid.ColumnSpan"] = value;
     }
 
     public static class Canvas
     {
-        public static void SetZIndex(UIElement element, int value)
-        {
-            element.Attached["Canvas.ZIndex"] = value;
-        }
+        public static void SetZIndex(UIElement element, int value) => element.Attached["Canvas.ZIndex"] = value;
     }
 
     public class Button : Control
     {
         public event EventHandler<RoutedEventArgs> Click;
 
-        /// <summary>
-        /// Stands in for a user's click, which a disabled button ignores.
-        /// </summary>
         public void RaiseClick()
         {
             if (this.IsEnabled)
@@ -314,21 +260,17 @@ namespace Windows.UI.Xaml.Controls
 
     public class WebView : FrameworkElement
     {
-        private static readonly HttpClient Http = new HttpClient();
         public Uri Source { get; private set; }
         public int Length { get; private set; }
         public event Action<WebView, WebViewNavigationCompletedEventArgs> NavigationCompleted;
         public event EventHandler<NotifyEventArgs> ScriptNotify;
 
-        /// <summary>
-        /// Loads the page; an address it cannot load throws.
-        /// </summary>
         public void Navigate(Uri source)
         {
             byte[] page = source.Scheme switch
             {
                 "file" => File.ReadAllBytes(source.LocalPath),
-                "http" or "https" => Http.GetByteArrayAsync(source).Result,
+                "http" or "https" => new HttpClient().GetByteArrayAsync(source).Result,
                 _ when source.AbsoluteUri == "about:blank" => new byte[0],
                 _ => throw new ArgumentException("Cannot load " + source),
             };
@@ -337,13 +279,8 @@ namespace Windows.UI.Xaml.Controls
             this.NavigationCompleted?.Invoke(this, new WebViewNavigationCompletedEventArgs());
         }
 
-        /// <summary>
-        /// Stands in for the page's window.external.notify(value).
-        /// </summary>
-        public void Notify(string value)
-        {
-            this.ScriptNotify?.Invoke(this, new NotifyEventArgs { Value = value });
-        }
+        // Stands in for the page's window.external.notify(value).
+        public void Notify(string value) => this.ScriptNotify?.Invoke(this, new NotifyEventArgs { Value = value });
     }
 }
 
