@@ -13,7 +13,7 @@ namespace SeldaLor.Utilities
             object node = Window.Current?.Content;
             while (node is ContentControl || node is UserControl)
             {
-                node = node is ContentControl content ? content.Content : ((UserControl)node).Content;
+                node = (node as ContentControl)?.Content ?? (node as UserControl)?.Content;
             }
             return node as Panel;
         }

@@ -11,9 +11,6 @@ namespace SeldaLor.Advertising.UI
         private WebView googleAdBrowser;
         private Button closeabc;
 
-        /// <summary>
-        /// Builds the elements of GoogleAdUI.xaml, finds the named ones and connects the click handler.
-        /// </summary>
         private void InitializeComponent()
         {
             Application.LoadComponent(this, new Uri("ms-appx:///GoogleAdUI.xaml"));

@@ -87,10 +87,6 @@ namespace Windows.UI.Xaml
         {
         }
 
-        /// <summary>
-        /// Launches the app with the arguments, then runs each command of the input, printing the
-        /// window's elements at start and after each command.
-        /// </summary>
         public static void Start(Func<Application> callback, string[] args, TextReader commands, TextWriter output)
         {
             Window.Open();
@@ -286,7 +282,7 @@ namespace Windows.UI.Xaml.Controls
 
 namespace Windows.UI.Xaml.Navigation
 {
-    public enum NavigationMode { New, Back }
+    public enum NavigationMode { Back }
 
     public class NavigationEventArgs : EventArgs
     {
