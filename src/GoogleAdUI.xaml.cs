@@ -200,9 +200,9 @@ namespace SeldaLor.Advertising.UI
                 if (rootFrame != null)
                 {
 
-                    // Example: if the page type's Name equals HostPage's full name, the navigation
+                    // Example: if the page type's full name equals HostPage's, the navigation
                     // is cancelled; any other page lets it proceed. Close runs in both cases.
-                    if (rootFrame.CurrentSourcePageType.Name == typeof(HostPage).FullName)
+                    if (rootFrame.CurrentSourcePageType.FullName == typeof(HostPage).FullName)
                     {
                         args = new System.ComponentModel.CancelEventArgs(true);
                     }
