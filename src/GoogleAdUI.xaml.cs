@@ -94,7 +94,7 @@ namespace SeldaLor.Advertising.UI
         {
             // The size is applied only when both values are positive; otherwise the layout root
             // keeps its own size.
-            if (Window_Width != 0 && Window_Height != 0 && Window_Width > 0 && Window_Height > 0)
+            if (Window_Width > 0 && Window_Height > 0)
             {
                 LayoutRoot.Width = Window_Width;
                 this.LayoutRoot.Height = Window_Height;
