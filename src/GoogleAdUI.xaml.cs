@@ -223,11 +223,10 @@ namespace SeldaLor.Advertising.UI
             }
             if (!args.Handled)
             {
-                // A fresh CancelEventArgs has Cancel false, so Handled is set false and the back
-                // request stays unhandled for other listeners after the ad closes.
-                System.ComponentModel.CancelEventArgs closingEventArgs = new System.ComponentModel.CancelEventArgs();
+                // Handled is set false, so the back request stays unhandled for other listeners
+                // after the ad closes.
                 Close();
-                args.Handled = closingEventArgs.Cancel;
+                args.Handled = false;
             }
         }
 
