@@ -200,7 +200,7 @@ namespace SeldaLor.Advertising.UI
                 if (rootFrame != null)
                 {
 
-                    // Example: if the page type's full name equals HostPage's, the navigation
+                    // If the page type's full name equals HostPage's, the navigation
                     // is cancelled; any other page lets it proceed. Close runs in both cases.
                     if (rootFrame.CurrentSourcePageType.FullName == typeof(HostPage).FullName)
                     {
