@@ -52,7 +52,7 @@ namespace SeldaLor.Advertising.UI
         private async void BUTTONcanclick()
         {
             await Task.Delay(6000);
-            this.closeabc.IsEnabled = true;
+            this.closeButton.IsEnabled = true;
         }
         private void OnLoaded(object sender, RoutedEventArgs e)
         {

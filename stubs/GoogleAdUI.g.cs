@@ -9,15 +9,15 @@ namespace SeldaLor.Advertising.UI
     {
         private Grid LayoutRoot;
         private WebView googleAdBrowser;
-        private Button closeabc;
+        private Button closeButton;
 
         private void InitializeComponent()
         {
             Application.LoadComponent(this, new Uri("ms-appx:///GoogleAdUI.xaml"));
             this.LayoutRoot = (Grid)this.FindName("LayoutRoot");
             this.googleAdBrowser = (WebView)this.FindName("googleAdBrowser");
-            this.closeabc = (Button)this.FindName("closeabc");
-            this.closeabc.Click += this.close_Click;
+            this.closeButton = (Button)this.FindName("closeButton");
+            this.closeButton.Click += this.close_Click;
         }
     }
 }

@@ -45,14 +45,14 @@ public class AdViewTests : IDisposable
         Grid layout = (Grid)Frame.FindName("LayoutRoot");
         Assert.Equal(Visibility.Visible, Ads.Single().Visibility);
         Assert.Equal((600d, 400d), (layout.Width, layout.Height));
-        Assert.False(((Button)Frame.FindName("closeabc")).IsEnabled);
+        Assert.False(((Button)Frame.FindName("closeButton")).IsEnabled);
     }
 
     [Fact]
     public void CloseButtonClosesTheAdOnlyAfterSixSeconds()
     {
-        Run(Ad, "click closeabc");
-        Button close = (Button)Frame.FindName("closeabc");
+        Run(Ad, "click closeButton");
+        Button close = (Button)Frame.FindName("closeButton");
         WebView browser = (WebView)Frame.FindName("googleAdBrowser");
         Assert.Empty(this.changes);
         Thread.Sleep(6500);
