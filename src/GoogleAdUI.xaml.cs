@@ -47,9 +47,9 @@ namespace SeldaLor.Advertising.UI
             this.googleAdBrowser.ScriptNotify += OnScriptNotify;
             // Not awaited: the constructor returns at once and the button is enabled about six
             // seconds later.
-            BUTTONcanclick();
+            EnableCloseButtonLater();
         }
-        private async void BUTTONcanclick()
+        private async void EnableCloseButtonLater()
         {
             await Task.Delay(6000);
             this.closeButton.IsEnabled = true;
